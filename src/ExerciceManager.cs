@@ -2,8 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Valve.VR;
 using UnityEngine;
-using Solvira.Tools;
-using Solvira.Device.Platform;
+using Virtualis.Tools;
+using Virtualis.Device.Platform;
 
 /// <summary>
 /// Singleton that lays out the cards in pairs, runs the aim-and-hold or trigger turn-over loop,
