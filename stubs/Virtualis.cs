@@ -65,12 +65,14 @@ namespace Virtualis.PatientManager
 
         static void Send(string kind, Dictionary<string, object> values, Dictionary<string, object> sent)
         {
-            foreach (var pair in values.Where(p => !sent.TryGetValue(p.Key, out object old) || !Equals(old, p.Value)).ToList())
+            foreach (var pair in values.Where(p => !sent.TryGetValue(p.Key, out object old) || Text(old) != Text(p.Value)).ToList())
             {
                 sent[pair.Key] = pair.Value;
-                Console.WriteLine("station {0} {1} = {2}", kind, pair.Key, Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
+                Console.WriteLine("station {0} {1} = {2}", kind, pair.Key, Text(pair.Value));
             }
         }
+
+        static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 
         internal static void Reset()
         {

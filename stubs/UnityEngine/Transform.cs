@@ -31,6 +31,10 @@ namespace UnityEngine
             }
         }
 
+        public int childCount => m_children.Count;
+
+        public Transform GetChild(int index) => m_children[index];
+
         public Vector3 localPosition
         {
             get { return m_localPosition; }
