@@ -47,9 +47,12 @@ public class ControllerManager : MonoBehaviour
     {
         if (Variables.Instance.m_useControllerToPlay)
         {
-            // Recomputed every frame, so a trigger choice lasts only until the next frame's
-            // refresh replaces it.
-            RefreshMainController();
+            // Chosen by distance only while none is chosen, so a trigger choice stays until the C
+            // key chooses again.
+            if (m_transformMainController == null)
+            {
+                RefreshMainController();
+            }
             if (m_triggerClick.GetStateDown(m_rightHandSource)&& !isTracker)
             {
                 m_transformMainController = m_rightController;

@@ -432,12 +432,12 @@ public class Variables : MonoBehaviour
     }
 
     /// <summary>
-    /// Rounds to the nearest integer (2.7 becomes 3) and skips the station sync that NombrePaires
-    /// performs.
+    /// Rounds to the nearest integer (2.7 becomes 3) and goes through NombrePaires, so the station
+    /// receives it once initialized.
     /// </summary>
     public void SetNbPair(float nPairs)
     {
-        m_nbPaires = Mathf.RoundToInt(nPairs);
+        NombrePaires = Mathf.RoundToInt(nPairs);
     }
     
     
