@@ -39,14 +39,13 @@ public static class ArrayExtras
     /// <returns>A list of subsets from the source IEnumerable.</returns>
     public static List<List<T>> Split<T>(this IEnumerable<T> that, Predicate<T> predicate)
     {
-        // Runs of matching elements become one list each; matching elements are kept, which is the
-        // opposite of what the summary says. For a,B,B,c,D with upper case matching the result is
-        // [[B,B],[D]].
+        // Runs of non-matching elements become one list each. For a,B,B,c,D with upper case
+        // matching the result is [[a],[c]].
         var result = new List<List<T>>();
         var first = true;
         foreach(var element in that)
         {
-            if(predicate(element))
+            if(!predicate(element))
             {
                 if(first)
                 {

@@ -61,8 +61,7 @@ public class Ellipse2D
     /// <returns>True if the point is contained within the ellipse, false otherwise.</returns>
     public bool Contains(Vector2 point)
     {
-        // Uses the point relative to the origin, not to center, so the test is right only for an
-        // ellipse centred on the origin.
+        point -= this.center;
         return point.x * point.x / (this.xAxis * this.xAxis) + point.y * point.y / (this.yAxis * this.yAxis) - 1 <= 0;
     }
 
@@ -96,17 +95,19 @@ public class Ellipse2D
 
         var sqrYAxis = this.yAxis * this.yAxis;
         var sqrXAxis = this.xAxis * this.xAxis;
-        // The slope is infinite for a vertical line, so the coefficients below are not finite.
-        var a = line.GetSlope();
-        var b = line.GetYWhenXIs0();
+        // The line is taken relative to center. The slope is infinite for a vertical line, so the
+        // coefficients below are not finite.
+        var local = new Line(line.start - this.center, line.vector);
+        var a = local.GetSlope();
+        var b = local.GetYWhenXIs0();
         // Putting y = a x + b into x²/X² + y²/Y² = 1 and multiplying by X²Y² gives (X²a²+Y²)x² +
         // 2X²ab x + X²(b²−Y²) = 0.
         var p = sqrXAxis * a * a + sqrYAxis;
         var q = 2 * sqrXAxis * a * b;
         var r = sqrXAxis * (b * b - sqrYAxis);
-        // The coefficients assume an ellipse centred on the origin; center is not subtracted.
+        // The points are moved back from the ellipse's frame.
         var result = LOSUtilities.SolveEquation(p, q, r)
-            .Select(x => new Vector2(x, line.GetY(x)))
+            .Select(x => new Vector2(x, local.GetY(x)) + this.center)
             .ToArray();
         return Intersection2D.Auto(result);
     }

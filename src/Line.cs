@@ -72,11 +72,8 @@ public class Line
     /// <returns>True if the lines are parallel. False otherwise.</returns>
     public bool IsParallelTo(Line other)
     {
-        // Divides by the direction components, so a horizontal or vertical line gives infinity or
-        // NaN here.
-        var magX = other.direction.x / this.direction.x;
-        var magY = other.direction.y / this.direction.y;
-        return Mathf.Abs(magX - magY) < Mathf.Epsilon;
+        // The cross product of the two directions is zero for parallel lines.
+        return Mathf.Abs(this.direction.x * other.direction.y - this.direction.y * other.direction.x) < 1e-6f;
     }
 
     /// <summary>
@@ -92,16 +89,12 @@ public class Line
             return Intersection2D.Infinite();
         }
 
-        var dirX = this.direction.x - other.direction.x;
-        var dirY = this.direction.y - other.direction.y;
-        if(dirX == 0 || dirY == 0)
-        {
-            return Intersection2D.None();
-        }
-
+        // Solves start + t * vector on the other line with 2D cross products.
+        var cross = this.vector.x * other.vector.y - this.vector.y * other.vector.x;
         var dX = other.start.x - start.x;
         var dY = other.start.y - start.y;
-        return Intersection2D.Single(new Vector2(dX / dirX, dY / dirY));
+        var t = (dX * other.vector.y - dY * other.vector.x) / cross;
+        return Intersection2D.Single(this.start + this.vector * t);
     }
 
     /// <summary>
