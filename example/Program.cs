@@ -99,7 +99,7 @@ public static class Program
                 Frame(scene);
                 break;
             case "slider" when scene.Sliders.ContainsKey(words[1]):
-                scene.Sliders[words[1]].RawValue = Number(words[2]);
+                scene.Move(words[1], Number(words[2]));
                 break;
             case "solution" when words[1] == "show" || words[1] == "hide":
                 if (words[1] == "show")
