@@ -46,8 +46,6 @@ namespace Virtualis.PatientManager
         {
             s_results[name] = value;
         }
-
-        public static object GetResult(string name) => s_results.TryGetValue(name, out object value) ? value : null;
     }
 
     public class Communication

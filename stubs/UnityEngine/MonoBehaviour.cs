@@ -170,7 +170,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = deltaTime;
             Time.realtimeSinceStartup += deltaTime;
-            Time.time += deltaTime;
 
             var behaviours = MonoBehaviour.s_behaviours.Where(b => b && b.isActiveAndEnabled).ToList();
             foreach (var behaviour in behaviours.Where(b => !b.m_started))
@@ -218,7 +217,6 @@ namespace UnityEngine
             Quitting = false;
             Time.frameCount = 0;
             Time.deltaTime = 0;
-            Time.time = 0;
             Time.realtimeSinceStartup = 0;
             Random.InitState(0);
             Virtualis.PatientManager.Communication.Reset();

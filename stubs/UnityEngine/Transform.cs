@@ -65,8 +65,6 @@ namespace UnityEngine
 
         public Vector3 forward => TransformDirection(Vector3.forward);
 
-        public Vector3 right => TransformDirection(Vector3.right);
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 inParent = m_localPosition + Rotate(m_localEulerAngles, Vector3.Scale(m_localScale, point), false);

@@ -19,8 +19,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction call) => m_listeners.Remove(call);
 
-        public void RemoveAllListeners() => m_listeners.Clear();
-
         public void Invoke()
         {
             foreach (var listener in m_listeners.ToList())
