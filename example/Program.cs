@@ -35,8 +35,9 @@ public static class Program
         }
 
         Scene scene = Scene.Build();
+        scene.Framed += Report;
         GPv3.Load(settings);
-        Frame(scene);
+        scene.Frame();
         Communication.OnInitialization.Invoke();
 
         string line;
@@ -70,10 +71,7 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                for (int i = 0; i < Mathf.RoundToInt(Number(words[1]) / Scene.FrameTime) && !PlayerLoop.Quitting; i++)
-                {
-                    Frame(scene);
-                }
+                scene.Run(Number(words[1]));
                 break;
             case "plate":
                 StaticVR.SetReading(new Vector2(Number(words[1]), Number(words[2])), Number(words[3]));
@@ -92,11 +90,11 @@ public static class Program
                 break;
             case "trigger" when words[1] == "left" || words[1] == "right":
                 scene.Trigger.Press(words[1] == "left" ? SteamVR_Input_Sources.LeftHand : SteamVR_Input_Sources.RightHand);
-                Frame(scene);
+                scene.Frame();
                 break;
             case "key" when words[1].Length == 1 && char.IsLetter(words[1][0]):
                 Input.PressKey((KeyCode)char.ToLowerInvariant(words[1][0]));
-                Frame(scene);
+                scene.Frame();
                 break;
             case "slider" when scene.Sliders.ContainsKey(words[1]):
                 scene.Move(words[1], Number(words[2]));
@@ -123,9 +121,11 @@ public static class Program
         }
     }
 
-    static void Frame(Scene scene)
+    /// <summary>
+    /// Prints the sounds played and the effects started or stopped in the last frame.
+    /// </summary>
+    static void Report()
     {
-        scene.Frame();
         foreach (var source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
         {
             s_reported.TryGetValue(source, out int played);
