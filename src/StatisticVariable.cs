@@ -90,6 +90,8 @@ public class StatisticVariable : MonoBehaviour
             PatientManager.GPv3.SetResult("pairs_found", m_nPairsFound);
             PatientManager.Communication.UpdateAllResults();
         }
+
+        ComputeMediumCardShowForPair();
     }
 
     public void NotifyCardShow()

@@ -98,6 +98,18 @@ public class GameTests
         Assert.Contains("station result pairs_found = 1", station);
         Assert.Contains("station result average_card_for_pair = 2", station);
         Assert.Contains("station result average_time_for_pair = " + scene.MeanTime.text, station);
+
+        scene.Run(2);
+        var second = Play.Pair(scene, 1);
+        station = Play.Station(() =>
+        {
+            Play.Turn(scene, second[0]);
+            Play.Turn(scene, second[1]);
+            scene.Run(0.5f);
+        });
+
+        Assert.Equal("2.00", scene.MeanCards.text);
+        Assert.EndsWith("average_card_for_pair = 2", station.Split('\n').Last(line => line.Contains("average_card_for_pair")).Trim());
     }
 
     [Fact]
