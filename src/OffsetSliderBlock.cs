@@ -80,10 +80,10 @@ public class OffsetSliderBlock : SliderBlockV2
 			this.value = nValue;
 
 			ApplySliderParameters();
-			OnValueChanged.Invoke(value);
+			OnValueChanged.Invoke(this.value);
 
 			// Special
-			UpdateAspectFromValue(value);
+			UpdateAspectFromValue(this.value);
 		}
 	}
 

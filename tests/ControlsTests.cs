@@ -53,6 +53,11 @@ public class UIControlsTests
         Assert.True(effort.rightFill.gameObject.activeSelf);
         Assert.Equal(0.75f, effort.rightFill.anchorMax.x);
 
+        var raised = new List<float>();
+        effort.OnValueChanged.AddListener(raised.Add);
+        scene.Move("effort", 150);
+        Assert.Equal(new[] { 100f }, raised);
+
         effort.Max = 50;
         Assert.Equal(2 / 3f, effort.leftFill.anchorMax.x, 4);
         Assert.Equal(2 / 3f, effort.rightFill.anchorMin.x, 4);
