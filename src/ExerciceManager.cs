@@ -325,9 +325,6 @@ public class ExerciceManager : MonoBehaviour
             {
                 m_cardList[2 * k + i].GetComponent<CardScript>().SetSymbol(m_listSymbols[k]);
                 m_cardList[2 * k + i].GetComponent<CardScript>().IdPaire = k;
-
-                m_cardList.Add(m_currentCardCreating.GetComponent<CardScript>());
-                
             }
             
         }
