@@ -12,7 +12,7 @@ static class ExtensionsListClass
         while (n > 1)
         {
             n--;
-            int k = Random.Range(0, n);
+            int k = Random.Range(0, n + 1);
 
             T value = list[k];
             list[k] = list[n];

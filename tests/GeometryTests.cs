@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,7 +12,7 @@ public class GeometryTests
     }
 
     [Fact]
-    public void LinesEllipsesAndSplitGiveTheDocumentedResults()
+    public void LinesEllipsesSplitAndShuffleGiveTheDocumentedResults()
     {
         var xAxis = new Line(new Vector2(0, 0), new Vector2(1, 0));
         Intersection2D crossing = xAxis.IntersectionWith(Line.WithPoints(new Vector2(0, 1), new Vector2(1, 0)));
@@ -34,5 +35,16 @@ public class GeometryTests
 
         var split = new[] { "a", "B", "B", "c", "D" }.Split(s => char.IsUpper(s[0]));
         Assert.Equal(new[] { new[] { "a" }, new[] { "c" } }, split.Select(l => l.ToArray()).ToArray());
+
+        Random.InitState(0);
+        var orders = new HashSet<string>();
+        for (int i = 0; i < 30; i++)
+        {
+            var list = new List<int> { 1, 2, 3 };
+            list.Shuffle();
+            orders.Add(string.Join("", list));
+        }
+        Assert.Contains("123", orders);
+        Assert.Equal(6, orders.Count);
     }
 }
