@@ -142,15 +142,16 @@ public class UIControlsTests
 
         PlayerLoop.Frame(0.1f);
         Assert.Equal(new[] { "Easy", "Hard" }, dropdown.options.Select(o => o.text));
-        Assert.Equal(0, parameter.valueDropdown.value);
+        Assert.Equal(1, dropdown.value);
+        Assert.Equal(1, parameter.valueDropdown.value);
 
-        dropdown.value = 1;
+        dropdown.value = 0;
         PlayerLoop.Frame(0.1f);
-        Assert.Equal(1, ParametersManager.GetParameter_Dropdown("mode").value);
+        Assert.Equal(0, ParametersManager.GetParameter_Dropdown("mode").value);
 
-        parameter.valueDropdown.value = 0;
+        parameter.valueDropdown.value = 1;
         PlayerLoop.Frame(0.1f);
-        Assert.Equal(0, dropdown.value);
-        Assert.Equal(new[] { 0, 1, 0 }, raised);
+        Assert.Equal(1, dropdown.value);
+        Assert.Equal(new[] { 1, 0, 1 }, raised);
     }
 }

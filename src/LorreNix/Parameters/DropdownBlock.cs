@@ -21,8 +21,8 @@ namespace LorreNix.Parameters
         public UnityEventInt OnValueChanged;
 
         /// <summary>
-        /// -1 means nothing has been synced yet, which forces both sync blocks to run on the first
-        /// frame.
+        /// -1 means nothing has been synced yet, so on the first frame the parameter's stored value
+        /// is pushed to the UI.
         /// </summary>
         private int last_dropdownValue = -1;
         private int last_paramValue = -1;
@@ -45,7 +45,7 @@ namespace LorreNix.Parameters
         {
             // Changes made in the UI are copied to the parameter first. The second block then sees
             // equal values, so when both sides changed, the UI wins.
-            if (last_dropdownValue == -1 || last_dropdownValue != Dropdown_AttachedDropdown.value)
+            if (last_dropdownValue != -1 && last_dropdownValue != Dropdown_AttachedDropdown.value)
             {
                 last_dropdownValue = Dropdown_AttachedDropdown.value;
                 last_paramValue = Dropdown_AttachedDropdown.value;
