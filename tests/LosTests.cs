@@ -45,6 +45,11 @@ public class LosTests
         Assert.Equal(1f, result.endExcursion, 3);
         Assert.Equal(1f, result.directionalControl, 3);
         Assert.True(result.meanVelocity > 0.8f);
+
+        // A reach a constant distance off the ideal line has no spread across it.
+        var offLine = new Computer(Reach().Select(r => new Record { time = r.time, position = r.position + new Vector2(0, 0.05f) }), 0, new Vector2(0.5f, 0), 1800);
+        Assert.Equal(Computer.ResultState.ReadyToUse, offLine.SetReactionTime(0.5f));
+        Assert.Equal(1f, offLine.result.directionalControl, 3);
     }
 
     class Sample : IValueRecord<float>

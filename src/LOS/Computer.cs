@@ -389,12 +389,9 @@ public class Computer{
     
         var errorMean = new Vector2(0, 0);
 
-        var prev = records.First();
-        foreach(var record in records.Skip(1)){
+        foreach(var record in records){
 
-            errorMean += new Vector2(Mathf.Abs(prev.x - record.x), Mathf.Abs(prev.y - record.y));
-
-            prev = record;
+            errorMean += record;
         }
 
         errorMean /= (float)records.Count;
