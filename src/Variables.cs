@@ -353,8 +353,8 @@ public class Variables : MonoBehaviour
 
 
     /// <summary>
-    /// Registers SetupGP so it runs when the station connection initializes, and does so even when
-    /// this instance is a duplicate.
+    /// Registers SetupGP so it runs when the station connection initializes; a duplicate registers
+    /// nothing.
     /// </summary>
     private void Awake()
     {
@@ -365,6 +365,7 @@ public class Variables : MonoBehaviour
         else
         {
             Destroy(this);
+            return;
         }
         Virtualis.PatientManager.Communication.OnInitialization.AddListener(SetupGP);
     }

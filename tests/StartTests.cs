@@ -3,6 +3,7 @@ using LorreNix.Parameters;
 using UnityEngine;
 using Valve.VR;
 using Virtualis.Device.Tracker;
+using Virtualis.PatientManager;
 using Xunit;
 
 public class StartTests
@@ -24,6 +25,21 @@ public class StartTests
         }
         scene.Frame();
         Assert.Equal(6, scene.Previews.childCount);
+
+        // A second Variables component leaves the initialization to the first, so the station's
+        // initialization lays out one game, as without it.
+        string Layout(bool duplicate)
+        {
+            Scene again = Play.Start();
+            if (duplicate)
+            {
+                new GameObject("second variables").AddComponent<Variables>();
+            }
+            Communication.OnInitialization.Invoke();
+            again.Frame();
+            return string.Join(" ", again.CardsInPlay.Select(card => card.transform.position));
+        }
+        Assert.Equal(Layout(false), Layout(true));
     }
 
     [Fact]
