@@ -196,7 +196,7 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffort[90];
+            float pValue = PatientEffortUpPourcent;
             // Upper bound is min(8 / capability, 2). Capability 4 gives min(2, 2) = 2, or +100
             // percent. Capability 6.5 gives about 1.23, or +23 percent. Capability 0 gives
             // infinity, so the bound is 2.
@@ -218,7 +218,7 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffort[270];
+            float pValue = PatientEffortDownPourcent;
             PatientEffort[270] = Mathf.Clamp((value + 100f) / 100f, 0, Mathf.Min(TheoryMaxOfMaxCapability / PatientCapability[270], 2));
             if (pValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("effort_backward", value);
@@ -235,7 +235,7 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffort[180];
+            float pValue = PatientEffortLeftPourcent;
             PatientEffort[180] = Mathf.Clamp((value + 100f) / 100f, 0, Mathf.Min(TheoryMaxOfMaxCapability / PatientCapability[180], 2));
             if (pValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("effort_left", value);
@@ -252,7 +252,7 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffort[0];
+            float pValue = PatientEffortRightPourcent;
             PatientEffort[0] = Mathf.Clamp((value + 100f) / 100f, 0, Mathf.Min(TheoryMaxOfMaxCapability / PatientCapability[0], 2));
             if (pValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("effort_right", value);
