@@ -13,7 +13,7 @@ namespace LOS{
 public class Computer{
 
     /// <summary>
-    /// Throws until SetReactionTime has been called.
+    /// Throws until SetReactionTime has succeeded.
     /// </summary>
     public Result result {
         get {
@@ -134,8 +134,6 @@ public class Computer{
     /// </summary>
     public ResultState SetReactionTime(float reactionTime){
 
-        _reactionTime = reactionTime;
-
         // reactionTime is based on record
         // reactionTimeRecord.time is based on zero
         var reactionMoment = reactionTime + this._objectiveTime;
@@ -164,6 +162,7 @@ public class Computer{
              afterSpawnVelocityRecords = ComputeVelocityRecords(this._afterObjectiveRecords)
             }
         };
+        _reactionTime = reactionTime;
 
         return ResultState.ReadyToUse;
 
