@@ -30,7 +30,7 @@ public static class Float <T> where T : IValueRecord<float> {
             var from        = Mathf.Max(0, i - offset);
             var to          = Mathf.Min(count - 1, i + offset);
 
-            var targetValues = valueRecords.Skip(from).Take(averageCount).ToList();
+            var targetValues = valueRecords.Skip(from).Take(to - from + 1).ToList();
             var average = MeanValueOf(targetValues);
 
             if(result.Count > 0){
