@@ -41,7 +41,7 @@ public static class Vector2Extras
         // SignedAngle runs from -180 to 180, so negative angles are shifted by 360. For example,
         // -90 becomes 270.
         float angle = Vector2.SignedAngle(new Vector2(0f, 1f), that);
-        return (angle > 0) ? angle : 360.0f + angle;
+        return (angle >= 0) ? angle : 360.0f + angle;
     }
 
     /// <summary>
