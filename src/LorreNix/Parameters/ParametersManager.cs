@@ -23,13 +23,12 @@ namespace LorreNix.Parameters
             if (instance == this || instance == null)
             {
                 instance = this;
+                DontDestroyOnLoad(gameObject);
             }
             else
             {
                 Destroy(gameObject);
             }
-
-            DontDestroyOnLoad(gameObject);
         }
 
 
