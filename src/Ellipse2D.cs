@@ -76,9 +76,11 @@ public class Ellipse2D
         // the quadratic below would divide by zero.
         if(this.xAxis == 0 && this.yAxis == 0)
         {
-            if(line.start == new Vector2(0, 0))
+            // The line passes through the centre when the centre lies along its direction.
+            var offset = this.center - line.start;
+            if(Mathf.Abs(offset.x * line.direction.y - offset.y * line.direction.x) < 1e-6f)
             {
-                return Intersection2D.Single(new Vector2(0, 0));
+                return Intersection2D.Single(this.center);
             }
             return Intersection2D.None();
         }
