@@ -47,7 +47,7 @@ public class EllipseManager : MonoBehaviour
     private void DrawEllipses()
     {
         // 361 points: the last repeats the first to close the loop.
-        Vector3[] pointsTheory = new Vector3[360 + 1];
+        Vector3[] pointsObjectif = new Vector3[360 + 1];
         Vector3[] pointsPatient = new Vector3[360 + 1];
 
         for (int i = 0; i < 360; i++)
@@ -57,13 +57,13 @@ public class EllipseManager : MonoBehaviour
             // Scaled by 2 and offset along z (0.07 vs 0.04) so the two outlines do not overlap in
             // depth.
             pointsPatient[i] = GameplayVariables.m_gameAreaCenter + (new Vector3(vectCap.x, vectCap.y, 0) * 2) + (Vector3.forward * 0.07f);
-            pointsTheory[i] = GameplayVariables.m_gameAreaCenter + (new Vector3(vectEff.x, vectEff.y, 0) * 2) + (Vector3.forward * 0.04f);
+            pointsObjectif[i] = GameplayVariables.m_gameAreaCenter + (new Vector3(vectEff.x, vectEff.y, 0) * 2) + (Vector3.forward * 0.04f);
         }
         pointsPatient[360] = pointsPatient[0];
-        pointsTheory[360] = pointsTheory[0];
+        pointsObjectif[360] = pointsObjectif[0];
 
         m_capacityLineRenderer.SetPositions(pointsPatient);
-        m_objectifLineRenderer.SetPositions(pointsTheory);
+        m_objectifLineRenderer.SetPositions(pointsObjectif);
     }
 
     /// <summary>
@@ -111,24 +111,24 @@ public class EllipseManager : MonoBehaviour
             return new Vector2(Mathf.Cos(rad), Mathf.Sin(rad)) * ((Variables.Instance.PatientEffort[degrees] * Variables.Instance.PatientCapability[degrees]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
         // Axis angles bracketing the direction, e.g. 135 gives 90 and 180.
-        int rad1 = Mathf.FloorToInt(degrees / 90.0f) * 90;
-        int rad2 = Mathf.CeilToInt(degrees / 90.0f) * 90;
+        int lowerAxis = Mathf.FloorToInt(degrees / 90.0f) * 90;
+        int upperAxis = Mathf.CeilToInt(degrees / 90.0f) * 90;
 
         Ellipse2D ellipse;
         // When the lower bound is 0 or 180 it lies on x, so its value is the x semi-axis;
         // otherwise the pair swaps roles.
-        if (rad1 % 180 == 0)
+        if (lowerAxis % 180 == 0)
         {
             ellipse = new Ellipse2D(new Vector2(0, 0),
-                                                                       (Variables.Instance.PatientEffort[rad1 % 360] * Variables.Instance.PatientCapability[rad1 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
-                                                                       (Variables.Instance.PatientEffort[rad2 % 360] * Variables.Instance.PatientCapability[rad2 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
+                                                                       (Variables.Instance.PatientEffort[lowerAxis % 360] * Variables.Instance.PatientCapability[lowerAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
+                                                                       (Variables.Instance.PatientEffort[upperAxis % 360] * Variables.Instance.PatientCapability[upperAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
         else
         {
 
             ellipse = new Ellipse2D(new Vector2(0, 0),
-                                                                       (Variables.Instance.PatientEffort[rad2 % 360] * Variables.Instance.PatientCapability[rad2 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
-                                                                       (Variables.Instance.PatientEffort[rad1 % 360] * Variables.Instance.PatientCapability[rad1 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
+                                                                       (Variables.Instance.PatientEffort[upperAxis % 360] * Variables.Instance.PatientCapability[upperAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
+                                                                       (Variables.Instance.PatientEffort[lowerAxis % 360] * Variables.Instance.PatientCapability[lowerAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
 
 
@@ -161,22 +161,22 @@ public class EllipseManager : MonoBehaviour
         {
             return new Vector2(Mathf.Cos(rad), Mathf.Sin(rad)) * ((Variables.Instance.PatientCapability[degrees]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
-        int rad1 = Mathf.FloorToInt(degrees / 90.0f) * 90;
-        int rad2 = Mathf.CeilToInt(degrees / 90.0f) * 90;
+        int lowerAxis = Mathf.FloorToInt(degrees / 90.0f) * 90;
+        int upperAxis = Mathf.CeilToInt(degrees / 90.0f) * 90;
 
         Ellipse2D ellipse;
-        if (rad1 % 180 == 0)
+        if (lowerAxis % 180 == 0)
         {
             ellipse = new Ellipse2D(new Vector2(0, 0),
-                                                                       (Variables.Instance.PatientCapability[rad1 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
-                                                                       (Variables.Instance.PatientCapability[rad2 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
+                                                                       (Variables.Instance.PatientCapability[lowerAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
+                                                                       (Variables.Instance.PatientCapability[upperAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
         else
         {
 
             ellipse = new Ellipse2D(new Vector2(0, 0),
-                                                                       (Variables.Instance.PatientCapability[rad2 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
-                                                                       (Variables.Instance.PatientCapability[rad1 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
+                                                                       (Variables.Instance.PatientCapability[upperAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
+                                                                       (Variables.Instance.PatientCapability[lowerAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
 
 
@@ -205,22 +205,22 @@ public class EllipseManager : MonoBehaviour
         {
             return new Vector2(Mathf.Cos(rad), Mathf.Sin(rad)) * ((Variables.Instance.TheoryMaxCapability[degrees]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
-        int rad1 = Mathf.FloorToInt(degrees / 90.0f) * 90;
-        int rad2 = Mathf.CeilToInt(degrees / 90.0f) * 90;
+        int lowerAxis = Mathf.FloorToInt(degrees / 90.0f) * 90;
+        int upperAxis = Mathf.CeilToInt(degrees / 90.0f) * 90;
 
         Ellipse2D ellipse;
-        if (rad1 % 180 == 0)
+        if (lowerAxis % 180 == 0)
         {
             ellipse = new Ellipse2D(new Vector2(0, 0),
-                                                                       (Variables.Instance.TheoryMaxCapability[rad1 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
-                                                                       (Variables.Instance.TheoryMaxCapability[rad2 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
+                                                                       (Variables.Instance.TheoryMaxCapability[lowerAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
+                                                                       (Variables.Instance.TheoryMaxCapability[upperAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
         else
         {
 
             ellipse = new Ellipse2D(new Vector2(0, 0),
-                                                                       (Variables.Instance.TheoryMaxCapability[rad2 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
-                                                                       (Variables.Instance.TheoryMaxCapability[rad1 % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
+                                                                       (Variables.Instance.TheoryMaxCapability[upperAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability,
+                                                                       (Variables.Instance.TheoryMaxCapability[lowerAxis % 360]) / Variables.Instance.TheoryMaxOfMaxCapability);
         }
 
 
