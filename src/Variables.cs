@@ -196,14 +196,14 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffortUpPourcent;
+            float previousValue = PatientEffortUpPourcent;
             // Upper bound is min(8 / capability, 2). Capability 4 gives min(2, 2) = 2, or +100
             // percent. Capability 6.5 gives about 1.23, or +23 percent. Capability 0 gives
             // infinity, so the bound is 2.
             PatientEffort[90] = Mathf.Clamp((value + 100f) / 100f, 0, Mathf.Min(TheoryMaxOfMaxCapability / PatientCapability[90], 2));
             // The value goes to the station as the percent the caller passed, not the clamped
             // multiplier.
-            if (pValue != value && m_gpInitialized) {
+            if (previousValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("effort_forward", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();
             }
@@ -218,9 +218,9 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffortDownPourcent;
+            float previousValue = PatientEffortDownPourcent;
             PatientEffort[270] = Mathf.Clamp((value + 100f) / 100f, 0, Mathf.Min(TheoryMaxOfMaxCapability / PatientCapability[270], 2));
-            if (pValue != value && m_gpInitialized) {
+            if (previousValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("effort_backward", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();
             }
@@ -235,9 +235,9 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffortLeftPourcent;
+            float previousValue = PatientEffortLeftPourcent;
             PatientEffort[180] = Mathf.Clamp((value + 100f) / 100f, 0, Mathf.Min(TheoryMaxOfMaxCapability / PatientCapability[180], 2));
-            if (pValue != value && m_gpInitialized) {
+            if (previousValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("effort_left", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();
             }
@@ -252,9 +252,9 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientEffortRightPourcent;
+            float previousValue = PatientEffortRightPourcent;
             PatientEffort[0] = Mathf.Clamp((value + 100f) / 100f, 0, Mathf.Min(TheoryMaxOfMaxCapability / PatientCapability[0], 2));
-            if (pValue != value && m_gpInitialized) {
+            if (previousValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("effort_right", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();
             }
@@ -269,11 +269,11 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientCapability[90];
+            float previousValue = PatientCapability[90];
             // The stored capability is kept within 0 to 8, but the station receives the value as
             // passed.
             PatientCapability[90] = Mathf.Clamp(value, 0, TheoryMaxOfMaxCapability);
-            if (pValue != value && m_gpInitialized) { 
+            if (previousValue != value && m_gpInitialized) { 
                 Virtualis.PatientManager.GPv3.SetParameter("angle_forward", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();
             }
@@ -288,9 +288,9 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientCapability[270];
+            float previousValue = PatientCapability[270];
             PatientCapability[270] = Mathf.Clamp(value, 0, TheoryMaxOfMaxCapability);
-            if (pValue != value && m_gpInitialized) {
+            if (previousValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("angle_backward", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();
             }
@@ -305,9 +305,9 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientCapability[180];
+            float previousValue = PatientCapability[180];
             PatientCapability[180] = Mathf.Clamp(value, 0, TheoryMaxOfMaxCapability);
-            if (pValue != value && m_gpInitialized) {
+            if (previousValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("angle_left", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();
             }
@@ -322,9 +322,9 @@ public class Variables : MonoBehaviour
         }
         set
         {
-            float pValue = PatientCapability[0];
+            float previousValue = PatientCapability[0];
             PatientCapability[0] = Mathf.Clamp(value, 0, TheoryMaxOfMaxCapability);
-            if (pValue != value && m_gpInitialized) {
+            if (previousValue != value && m_gpInitialized) {
                 Virtualis.PatientManager.GPv3.SetParameter("angle_right", value);
                 Virtualis.PatientManager.Communication.UpdateAllParameters();    
             }
