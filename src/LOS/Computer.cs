@@ -117,9 +117,9 @@ public class Computer{
             try{
                 // The first speed above the resting peak in each run becomes a candidate. First
                 // throws when there is none, and that run is skipped.
-                var records = sequenceRecords.First((record) => record.velocity > this.restMaxVelocity);
+                var candidateRecord = sequenceRecords.First((record) => record.velocity > this.restMaxVelocity);
                 // Relative to the target time. Example: 1.3 s with target time 1.0 s gives 0.3 s.
-                candidates.Add(records.time - this._objectiveTime);
+                candidates.Add(candidateRecord.time - this._objectiveTime);
             }
             catch(InvalidOperationException){}
 
@@ -201,11 +201,11 @@ public class Computer{
     /// </summary>
     public List<VelocityRecord> ComputeVelocityRecords(IEnumerable<Record> records){
 
-        var records2Velocity = new List<VelocityRecord>();
+        var velocityRecords = new List<VelocityRecord>();
 
         if(records.Count() == 0){
 
-            return records2Velocity;
+            return velocityRecords;
 
         }
 
@@ -223,7 +223,7 @@ public class Computer{
 
             var currentVel = Mathf.Abs(currentDegree - previousDegree) / (currentTime - previousTime);
 
-            records2Velocity.Add(new VelocityRecord{
+            velocityRecords.Add(new VelocityRecord{
                 velocity = currentVel,
                 time = currentTime,
             });
@@ -233,7 +233,7 @@ public class Computer{
 
         }
 
-        return records2Velocity;
+        return velocityRecords;
 
     }
 
@@ -352,7 +352,7 @@ public class Computer{
         var center = _idealLine.start;
         var dir = _idealLine.direction;
 
-        var records = new List<Vector2>();
+        var errors = new List<Vector2>();
 
         for(int i = 1; i < afterReactionTimeRecords.Count(); i++){
 
@@ -379,25 +379,25 @@ public class Computer{
                 proj2CenterNormalized = projected.y / dir.y;
             }
 
-            records.Add(new Vector2(distance, proj2CenterNormalized));
+            errors.Add(new Vector2(distance, proj2CenterNormalized));
         }
 
-        if(records.Count == 0){
+        if(errors.Count == 0){
             return -1;
         }
     
         var errorMean = new Vector2(0, 0);
 
-        foreach(var record in records){
+        foreach(var error in errors){
 
-            errorMean += record;
+            errorMean += error;
         }
 
-        errorMean /= (float)records.Count;
+        errorMean /= (float)errors.Count;
 
         var errorDispersion = new Vector2(0, 0);
 
-        foreach(var error in records){
+        foreach(var error in errors){
 
             var diff = error - errorMean;
 
@@ -405,7 +405,7 @@ public class Computer{
 
         }
 
-        errorDispersion /= (float)records.Count;
+        errorDispersion /= (float)errors.Count;
 
         var errorSd = new Vector2(
              Mathf.Sqrt(errorDispersion.x) 
