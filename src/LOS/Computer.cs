@@ -182,17 +182,13 @@ public class Computer{
 
     public List<VelocityRecord> GetBeforeObjectiveVelocityRecords(){
 
-        var beforeVelocityRecords = ComputeVelocityRecords(_beforeObjectiveRecords);
-
-        return beforeVelocityRecords;
+        return ComputeVelocityRecords(_beforeObjectiveRecords);
     }
 
 
     public List<VelocityRecord> GetAfterObjectiveVelocityRecords(){
 
-        var afterVelocityRecords = ComputeVelocityRecords(_afterObjectiveRecords);
-
-        return afterVelocityRecords;
+        return ComputeVelocityRecords(_afterObjectiveRecords);
     }
 
     /// <summary>
@@ -244,9 +240,8 @@ public class Computer{
     private static float LeanAngle(Vector2 position){
 
         var ratio = LOSUtilities.InverseLerpUnclamped(0f, 1f, position.magnitude);
-        var angle = ratio * 8;
 
-        return angle;
+        return ratio * 8;
     }
 
     /// <summary>
@@ -393,7 +388,7 @@ public class Computer{
             errorMean += error;
         }
 
-        errorMean /= (float)errors.Count;
+        errorMean /= errors.Count;
 
         var errorDispersion = new Vector2(0, 0);
 
@@ -405,7 +400,7 @@ public class Computer{
 
         }
 
-        errorDispersion /= (float)errors.Count;
+        errorDispersion /= errors.Count;
 
         var errorSd = new Vector2(
              Mathf.Sqrt(errorDispersion.x) 
