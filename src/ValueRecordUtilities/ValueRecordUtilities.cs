@@ -79,13 +79,13 @@ public static class Float <T> where T : IValueRecord<float> {
     public static float MaxValueOf(IEnumerable<T> valueRecords){
 
         // Starts at 0, so empty input or all-negative values return 0.
-        var maxVelocity = 0f;
+        var maxValue = 0f;
 
-        foreach(var v in valueRecords){
-            if(v.value > maxVelocity) maxVelocity = v.value;
+        foreach(var record in valueRecords){
+            if(record.value > maxValue) maxValue = record.value;
         }
 
-        return maxVelocity;
+        return maxValue;
 
     }
 
