@@ -64,17 +64,17 @@ public static class LOSUtilities
     /// <returns>The angle expressed in degree.</returns>
     public static float AbsoluteAngleXZ(this Vector3 vector)
     {
-        var v = Vector3.SignedAngle(Vector3.right, vector, Vector3.up);
+        var angle = Vector3.SignedAngle(Vector3.right, vector, Vector3.up);
 
         // A result of exactly 0 becomes 360, so the range is (0, 360].
-        return v > 0.0f ? v : 360.0f + v;
+        return angle > 0.0f ? angle : 360.0f + angle;
     }
 
     public static float AbsoluteAngleXY(this Vector3 vector)
     {
-        var v = Vector3.SignedAngle(Vector3.right, vector, Vector3.forward);
+        var angle = Vector3.SignedAngle(Vector3.right, vector, Vector3.forward);
 
-        return v > 0.0f ? v : 360.0f + v;
+        return angle > 0.0f ? angle : 360.0f + angle;
     }
 
     public static List<GameObject> SphereRaycastFromTo(Vector3 start, Vector3 destination, float radius, Predicate<Collider> filter)
