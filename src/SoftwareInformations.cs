@@ -69,12 +69,12 @@ public class SoftwareInformations : MonoBehaviour
         {
             return new string[3];
         }
-        var str = softwareVersion.Split('.').ToList<string>();
-        while (str.Count < 3)
+        var parts = softwareVersion.Split('.').ToList();
+        while (parts.Count < 3)
         {
-            str.Add("");
+            parts.Add("");
         }
 
-        return str.GetRange(0, 3).ToArray();
+        return parts.GetRange(0, 3).ToArray();
     }
 }
