@@ -11,11 +11,9 @@ public static class Vector2Extras
         Vector2 AB_normalized = (b - a).normalized;
         Vector2 AP_vector = that - a;
 
-        Vector2 proj;
-        proj = Vector2.Dot(AP_vector, AB_normalized) * AB_normalized;
+        Vector2 proj = Vector2.Dot(AP_vector, AB_normalized) * AB_normalized;
 
-        Vector2 result = a + proj;
-        return result;
+        return a + proj;
     }
 
     /// <summary>
@@ -26,11 +24,9 @@ public static class Vector2Extras
     {
         Vector2 AP_vector = that - a;
 
-        Vector2 proj;
-        proj = Vector2.Dot(AP_vector, lineDir) * lineDir;
+        Vector2 proj = Vector2.Dot(AP_vector, lineDir) * lineDir;
 
-        Vector2 result = a + proj;
-        return result;
+        return a + proj;
     }
 
     /// <summary>
@@ -49,13 +45,11 @@ public static class Vector2Extras
     /// </summary>
     public static Vector3 XYtoXZ(this Vector2 that)
     {
-        Vector3 result = new Vector3(that.x, 0, that.y);
-        return result;
+        return new Vector3(that.x, 0, that.y);
     }
 
     public static Vector3 XYtoXY(this Vector2 that)
     {
-        Vector3 result = new Vector3(that.x, that.y, 0);
-        return result;
+        return new Vector3(that.x, that.y, 0);
     }
 }
