@@ -41,7 +41,7 @@ public class CardScript : BasicCardScript
     {
         m_ParticleSystem = GetComponent<ParticleSystem>();
 
-        m_bounds = m_cardBackground.GetComponent<Renderer>().bounds;
+        m_bounds = m_cardBackground.bounds;
     }
 
     Coroutine m_coroutine;
@@ -138,7 +138,7 @@ public class CardScript : BasicCardScript
 
     public Bounds GetBound()
     {
-        return m_cardBackground.GetComponent<Renderer>().bounds;
+        return m_cardBackground.bounds;
     }
 
     public void SetCardPosition(Vector3 newPos)
