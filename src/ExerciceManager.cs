@@ -323,8 +323,8 @@ public class ExerciceManager : MonoBehaviour
             m_listSymbols[k].color = m_listPossibleSymbolColor[k];
             for (int i = 0; i < 2; ++i)
             {
-                m_cardList[2 * k + i].GetComponent<CardScript>().SetSymbol(m_listSymbols[k]);
-                m_cardList[2 * k + i].GetComponent<CardScript>().IdPaire = k;
+                m_cardList[2 * k + i].SetSymbol(m_listSymbols[k]);
+                m_cardList[2 * k + i].IdPaire = k;
             }
             
         }
