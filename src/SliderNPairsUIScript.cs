@@ -16,8 +16,8 @@ public class SliderNPairsUIScript : MonoBehaviour
         m_slider = GetComponent<SliderBlockV2>();
         m_variables = Variables.Instance;
 
-        m_slider.Max = 8;
-        m_sliderHider.maxValue = 7;
+        m_slider.Max = maxValueSlider;
+        m_sliderHider.maxValue = maxValueSlider - 1;
     }
 
     // Update is called once per frame
