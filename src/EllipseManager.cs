@@ -56,8 +56,8 @@ public class EllipseManager : MonoBehaviour
             Vector2 vectEff = GetMaxReachableAt2(i);
             // Scaled by 2 and offset along z (0.07 vs 0.04) so the two outlines do not overlap in
             // depth.
-            pointsPatient[i] = GameplayVariables.m_gameAreaCenter + (new Vector3(vectCap.x, vectCap.y, 0) * 2) + (Vector3.forward * 0.07f);
-            pointsObjectif[i] = GameplayVariables.m_gameAreaCenter + (new Vector3(vectEff.x, vectEff.y, 0) * 2) + (Vector3.forward * 0.04f);
+            pointsPatient[i] = GameplayVariables.m_gameAreaCenter + (new Vector3(vectCap.x, vectCap.y, 0) * GameplayVariables.m_gameAreaRadius) + (Vector3.forward * 0.07f);
+            pointsObjectif[i] = GameplayVariables.m_gameAreaCenter + (new Vector3(vectEff.x, vectEff.y, 0) * GameplayVariables.m_gameAreaRadius) + (Vector3.forward * 0.04f);
         }
         pointsPatient[360] = pointsPatient[0];
         pointsObjectif[360] = pointsObjectif[0];

@@ -111,8 +111,8 @@ public class SpawnManager : MonoBehaviour
 
         // The grid spans -2 to 2 on each axis. For example, with deltaX = 0.45 this gives 4 cells
         // each side, centred at ±0.225, ±0.675 and so on.
-        quantificationX = Mathf.FloorToInt(2f / deltaX);
-        quantificationY = Mathf.FloorToInt(2f / deltaY);
+        quantificationX = Mathf.FloorToInt(GameplayVariables.m_gameAreaRadius / deltaX);
+        quantificationY = Mathf.FloorToInt(GameplayVariables.m_gameAreaRadius / deltaY);
 
         for (int i = -quantificationX; i < quantificationX; i++)
         {
@@ -125,7 +125,7 @@ public class SpawnManager : MonoBehaviour
 
                 // With balance play a cell is kept only if it lies inside twice the reach measured
                 // at its angle in whole degrees. Controller play keeps every cell.
-                if (offset.magnitude < EllipseManager.GetMaxReachableAt2(Mathf.FloorToInt(GetAngleFromLocalCoordonates(offset.x, offset.y) * Mathf.Rad2Deg)).magnitude * 2 
+                if (offset.magnitude < EllipseManager.GetMaxReachableAt2(Mathf.FloorToInt(GetAngleFromLocalCoordonates(offset.x, offset.y) * Mathf.Rad2Deg)).magnitude * GameplayVariables.m_gameAreaRadius 
                     || Variables.Instance.m_useControllerToPlay)
                 {
                     m_listSpawns.Add(GameplayVariables.m_gameAreaCenter + Vector3.up * offset.y + Vector3.right * offset.x);

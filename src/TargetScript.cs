@@ -57,8 +57,8 @@ public class TargetScript : MonoBehaviour
             // The lean angle plus its offset is scaled by TheoryMaxOfMaxCapability into a -2 to 2
             // offset, which is the same range as the spawn grid.
             m_position.x += Mathf.Clamp(
-                2 * (GetAngle(Virtualis.Device.Platform.StaticVR.GetRealCoP().x) + m_offsetAngleX) / Variables.Instance.TheoryMaxOfMaxCapability, -2f, 2f);
-            m_position.y += Mathf.Clamp(2 * (GetAngle(Virtualis.Device.Platform.StaticVR.GetRealCoP().y) + m_offsetAngleY) /  Variables.Instance.TheoryMaxOfMaxCapability, -2f, 2f);
+                GameplayVariables.m_gameAreaRadius * (GetAngle(Virtualis.Device.Platform.StaticVR.GetRealCoP().x) + m_offsetAngleX) / Variables.Instance.TheoryMaxOfMaxCapability, -GameplayVariables.m_gameAreaRadius, GameplayVariables.m_gameAreaRadius);
+            m_position.y += Mathf.Clamp(GameplayVariables.m_gameAreaRadius * (GetAngle(Virtualis.Device.Platform.StaticVR.GetRealCoP().y) + m_offsetAngleY) /  Variables.Instance.TheoryMaxOfMaxCapability, -GameplayVariables.m_gameAreaRadius, GameplayVariables.m_gameAreaRadius);
         }
 
         // Keeps the last m_nbPositionRetenue positions and takes a weighted average, with newer
